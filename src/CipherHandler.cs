@@ -146,11 +146,11 @@ namespace IXVEVO.Displays.Crypto
                     {
                         using (var cs = new CryptoStream(msEncrypt, encryptor, CryptoStreamMode.Write))
                         {
-                            var encryptedBytes = Encoding.UTF8.GetBytes(data);
+                            var dataBytes = Encoding.UTF8.GetBytes(data);
 
-                            if (encryptedBytes != null && encryptedBytes.Length > 0)
+                            if (dataBytes != null && dataBytes.Length > 0)
                             {
-                                cs.Write(encryptedBytes, 0, encryptedBytes.Length);
+                                cs.Write(dataBytes, 0, dataBytes.Length);
                                 cs.FlushFinalBlock();
                                 encryptedData = Convert.ToBase64String(msEncrypt.ToArray());
                             }
@@ -187,16 +187,16 @@ namespace IXVEVO.Displays.Crypto
         }
         static Aes CreateAes()
         {
-            var AesEncyption = Aes.Create();
+            var aes = Aes.Create();
 
-            if (AesEncyption != null)
+            if (aes != null)
             {
-                AesEncyption.Mode = CipherMode.CBC;
-                AesEncyption.Padding = PaddingMode.PKCS7;
-                AesEncyption.KeySize = 256;
+                aes.Mode = CipherMode.CBC;
+                aes.Padding = PaddingMode.PKCS7;
+                aes.KeySize = 256;
             }
 
-            return AesEncyption;
+            return aes;
         }
         private string SerializeData<T>(T data)
         {
