@@ -13,7 +13,6 @@ namespace IXVEVO.Displays.Crypto
     {
         static readonly byte[] aesKey = new byte[32];
         static readonly byte[] aesIv = new byte[16];
-        const int iterations = 10000;
 
         /// <summary>
         /// This method is for encrypting the data.
@@ -55,9 +54,9 @@ namespace IXVEVO.Displays.Crypto
 
             // Deriving a 32-Byte Key from Rfc2898DeriveBytes class 
             // and uses the password and the salt to derive the key.
-            using (var rfc2898DeriveBytes = new Rfc2898DeriveBytes(Encoding.UTF8.GetBytes(clearTextPassword), salt, iterations, HashAlgorithmName.SHA256))
+            using (var rfc2898DeriveBytes = new Rfc2898DeriveBytes(Encoding.UTF8.GetBytes(clearTextPassword), salt, Constants.IterationCount, HashAlgorithmName.SHA256))
             {
-                hashBytes = rfc2898DeriveBytes.GetBytes(256 / 8);
+                hashBytes = rfc2898DeriveBytes.GetBytes(Constants.KeySize / 8);
             }
 
             // Creating Salted Hashed as byte array
@@ -193,7 +192,7 @@ namespace IXVEVO.Displays.Crypto
             {
                 aes.Mode = CipherMode.CBC;
                 aes.Padding = PaddingMode.PKCS7;
-                aes.KeySize = 256;
+                aes.KeySize = Constants.KeySize;
             }
 
             return aes;
